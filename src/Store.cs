@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,4 +9,12 @@ using UnityEngine;
 public class Store : ScriptableObject
 {
     public List<StoreObjectInfo> storeObjects = new List<StoreObjectInfo>();
+}
+
+/// <summary>
+/// One shop item in Store.
+/// </summary>
+[Serializable]
+public class StoreObjectInfo
+{
 }
