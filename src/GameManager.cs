@@ -73,7 +73,7 @@ public class GameManager : Singleton<GameManager>
         currentLevel = Random.Range(0, levelManager.levelsObject.levels.Count);
         //save manager get active car
         int activeCar = SaveManager.Instance.state.activeCar;
-        Instantiate(levelManager.levelsObject.levels[currentLevel].levelPrefab);
+        levelManager.SpawnLevel(currentLevel);
         GameObject playerSpawnPosition = levelManager.levelsObject.levels[currentLevel].playerSpawnPosition;
         // activeCar must be a valid index into carList.cars.
         Instantiate(carList.cars[activeCar].carGameObject, playerSpawnPosition.transform.position,

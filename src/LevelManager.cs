@@ -13,6 +13,6 @@ public class LevelManager
 
     public void SpawnLevel(int levelNumber)
     {
-       
+        UnityEngine.Object.Instantiate(levelsObject.levels[levelNumber].levelPrefab);
     }
 }

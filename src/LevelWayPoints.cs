@@ -13,11 +13,9 @@ public class LevelWayPoints
     /// </summary>
     public void AddWayPoint(Transform parent)
     {
-        // Position is zeroed before parenting, so the waypoint keeps world origin rather than the
-        // parent's position.
         GameObject gameObject = new GameObject("WayPoint " + wayPoints.Count);
-        gameObject.transform.localPosition = Vector3.zero;
         gameObject.transform.parent = parent;
+        gameObject.transform.localPosition = Vector3.zero;
         wayPoints.Add(gameObject.transform);
     }
 

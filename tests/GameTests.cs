@@ -259,10 +259,12 @@ public class GameTests
     {
         Level();
         WayPointManager manager = Object.FindObjectOfType<WayPointManager>();
+        manager.transform.position = new Vector3(5f, 0f, 5f);
         int count = manager.WayPoints().Count;
         manager.AddWayPoints();
         Transform added = manager.WayPoints()[count];
         Assert.Same(manager.transform, added.parent);
+        Assert.Equal(manager.transform.position, added.position);
         Assert.False(manager.IsArrayEmpty());
         Assert.Same(manager.WayPoints()[0], manager.CurrentPoint());
         LineRenderer line = manager.GetComponent<LineRenderer>();
@@ -279,5 +281,14 @@ public class GameTests
         Assert.Equal(count, manager.WayPoints().Count);
         Assert.Equal(count, manager.transform.childCount);
         Assert.True(added == null);
+    }
+
+    [Fact]
+    public void SpawnLevelSpawnsThatLevelsPrefab()
+    {
+        SceneManager.LoadScene(1);
+        LevelManager levels = Object.FindObjectOfType<GameManager>().levelManager;
+        levels.SpawnLevel(1);
+        Assert.Equal(levels.levelsObject.levels[1].levelPrefab.transform.position, Object.FindObjectOfType<WayPointManager>().transform.parent.position);
     }
 }
