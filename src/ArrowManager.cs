@@ -19,10 +19,12 @@ public class ArrowManager : MonoBehaviour
     };
 
     /// <summary>
-    /// Used as the Lerp factor per frame, so larger values turn faster; at 5 and 60 fps each step
-    /// covers about a twelfth of the remaining angle.
+    /// Turn rate per second, so larger values turn faster; at 5 each update covers a quarter of the
+    /// remaining angle.
     /// </summary>
     [Space, SerializeField] private float rotationSpeed = 5f;
+
+    private const float updateInterval = 0.05f;
 
     [SerializeField] private Transform wayPointManager;
 
@@ -53,9 +55,8 @@ public class ArrowManager : MonoBehaviour
         SelectedRotationType();
         myPosition = transform.position;
         nextPosition = wayPoints[currentPoint].position;
-        // Updates every 0.05 seconds instead of every frame, while the Lerp still scales by
-        // Time.deltaTime.
-        InvokeRepeating(nameof(UpdatePoint), 0f, 0.05f);
+        // Updates every 0.05 seconds instead of every frame, so the Lerp scales by that interval.
+        InvokeRepeating(nameof(UpdatePoint), 0f, updateInterval);
     }
 
     private void UpdatePoint()
@@ -113,49 +114,49 @@ public class ArrowManager : MonoBehaviour
             transform.rotation = Quaternion.Lerp(
                 transform.rotation,
                 Quaternion.Euler(angles.x, 0, 0),
-                rotationSpeed * Time.deltaTime);
+                rotationSpeed * updateInterval);
         }
         else if (yAxis)
         {
             transform.rotation = Quaternion.Lerp(
                 transform.rotation,
                 Quaternion.Euler(0, angles.y, 0),
-                rotationSpeed * Time.deltaTime);
+                rotationSpeed * updateInterval);
         }
         else if (zAxis)
         {
             transform.rotation = Quaternion.Lerp(
                 transform.rotation,
                 Quaternion.Euler(0, 0, angles.z),
-                rotationSpeed * Time.deltaTime);
+                rotationSpeed * updateInterval);
         }
         else if (xyAxis)
         {
             transform.rotation = Quaternion.Lerp(
                 transform.rotation,
                 Quaternion.Euler(angles.x, angles.y, 0),
-                rotationSpeed * Time.deltaTime);
+                rotationSpeed * updateInterval);
         }
         else if (yzAxis)
         {
             transform.rotation = Quaternion.Lerp(
                 transform.rotation,
                 Quaternion.Euler(0, angles.y, angles.z),
-                rotationSpeed * Time.deltaTime);
+                rotationSpeed * updateInterval);
         }
         else if (xzAxis)
         {
             transform.rotation = Quaternion.Lerp(
                 transform.rotation,
                 Quaternion.Euler(angles.x, 0, angles.z),
-                rotationSpeed * Time.deltaTime);
+                rotationSpeed * updateInterval);
         }
         else if (xyzAxis)
         {
             transform.rotation = Quaternion.Lerp(
                 transform.rotation,
                 Quaternion.Euler(angles.x, angles.y, angles.z),
-                rotationSpeed * Time.deltaTime);
+                rotationSpeed * updateInterval);
         }
     }
 

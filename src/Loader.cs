@@ -26,12 +26,11 @@ public class Loader : MonoBehaviour
     }
 
     /// <summary>
-    /// Each LoadScene call builds a new iterator, so the stop does not match the coroutine that is
-    /// running.
+    /// Stops a load that is still running before the new one starts.
     /// </summary>
     public void Load(int levelIndex)
     {
-        StopCoroutine(LoadScene(levelIndex));
+        StopAllCoroutines();
         StartCoroutine(LoadScene(levelIndex));
     }
 

@@ -40,8 +40,9 @@ public class WayPointManager : Singleton<WayPointManager>
     /// </summary>
     public void PathRenderer()
     {
-        // Needs at least two points to draw a line; with fewer, the previous line positions stay.
+        // Needs at least two points to draw a line; with fewer, the line is cleared.
         trail = GetComponent<LineRenderer>();
+        trail.positionCount = 0;
         if (levelWayPoints.GetWayPoints().Count > 1)
         {
             List<Transform> wp = levelWayPoints.GetWayPoints();
@@ -55,7 +56,10 @@ public class WayPointManager : Singleton<WayPointManager>
 
     public void RemoveWayPointAtIndex(int index)
     {
+        GameObject wayPoint = levelWayPoints.GetWayPointAtIndex(index).gameObject;
         levelWayPoints.RemoveWayPointAtIndex(index);
+        DestroyImmediate(wayPoint);
+        PathRenderer();
     }
 
     /// <summary>

@@ -219,6 +219,11 @@ namespace UnityEngine
             routines.RemoveAll(r => r.routine == routine);
         }
 
+        public void StopAllCoroutines()
+        {
+            routines.Clear();
+        }
+
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             StartCoroutine(Repeat(methodName, time, repeatRate));

@@ -281,6 +281,19 @@ public class GameTests
         Assert.Equal(count, manager.WayPoints().Count);
         Assert.Equal(count, manager.transform.childCount);
         Assert.True(added == null);
+
+        WayPointManager path = new GameObject("Path").AddComponent<WayPointManager>();
+        for (int i = 0; i < 3; i++)
+        {
+            path.AddWayPoints();
+        }
+
+        Transform first = path.WayPoints()[0];
+        path.RemoveWayPointAtIndex(0);
+        Assert.True(first == null);
+        Assert.Equal(2, path.GetComponent<LineRenderer>().positionCount);
+        path.RemoveWayPoint();
+        Assert.Equal(path.WayPoints(), new[] { path.transform.GetChild(0) });
     }
 
     [Fact]
