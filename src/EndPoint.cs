@@ -16,7 +16,7 @@ public class EndPoint : MonoBehaviour
 
     [SerializeField] private float holdTime = 3f;
 
-    private float timer2 = 0;
+    private float waitTimer = 0;
     private float holdTimer = 0;
     private bool isPlayerEnter = false;
 
@@ -40,8 +40,8 @@ public class EndPoint : MonoBehaviour
     {
         if (other.CompareTag("Player"))
         {
-            holdTimer = timer2 = 0;
-            timerFillBar.fillAmount = timer2;
+            holdTimer = waitTimer = 0;
+            timerFillBar.fillAmount = waitTimer;
         }
     }
 
@@ -55,9 +55,9 @@ public class EndPoint : MonoBehaviour
             // completes after about 8 seconds in the zone.
             if (holdTimer >= holdTime)
             {
-                timer2 += Time.deltaTime;
+                waitTimer += Time.deltaTime;
                 UpdateFillBar();
-                if (timer2 >= waitTime)
+                if (waitTimer >= waitTime)
                 {
                     Debug.Log("level Completed");
                     GameManager.Instance.LevelCompleted();
@@ -72,9 +72,9 @@ public class EndPoint : MonoBehaviour
     IEnumerator LevelCompletion()
     {
         yield return new WaitForSeconds(1);
-        timer2 += Time.deltaTime;
+        waitTimer += Time.deltaTime;
         UpdateFillBar();
-        if (timer2 >= waitTime)
+        if (waitTimer >= waitTime)
         {
             {
             }
@@ -90,8 +90,7 @@ public class EndPoint : MonoBehaviour
         }
 
         // Update the fill amount
-        float fillAmount = timer2 / waitTime;
-        timerFillBar.fillAmount = fillAmount;
-        Debug.Log(timer2 + " | " + (timer2 / waitTime));
+        timerFillBar.fillAmount = waitTimer / waitTime;
+        Debug.Log(waitTimer + " | " + (waitTimer / waitTime));
     }
 }
