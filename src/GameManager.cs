@@ -35,7 +35,7 @@ public class GameManager : Singleton<GameManager>
         levelFailedPanel.SetActive(false);
         // Needs the car spawned just above, so this must stay after SpawnPlayerAndLevel.
         PlayerTrigger playerTrigger = FindObjectOfType<PlayerTrigger>();
-        SetCarHitText(playerTrigger.TotalCollision(), playerTrigger.CollionDetected());
+        SetCarHitText(playerTrigger.TotalCollision(), playerTrigger.CollisionDetected());
     }
 
     public void SetCarHitText(int total, int hits)

@@ -13,7 +13,7 @@ public class PlayerTrigger : MonoBehaviour
         return totalCollision;
     }
 
-    public int CollionDetected()
+    public int CollisionDetected()
     {
         return collisionDetected;
     }
